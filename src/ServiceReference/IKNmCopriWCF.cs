@@ -18,6 +18,7 @@ namespace KNmCopriBD.ServiceReference {
         object AS_DataRequest(string ProviderName, object[] Data);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmCopriWCF/AS_GetProviderNames", ReplyAction="http://kactus/IKNmCopriWCF/AS_GetProviderNamesResponse")]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         object AS_GetProviderNames();
 
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmCopriWCF/AS_GetParams", ReplyAction="http://kactus/IKNmCopriWCF/AS_GetParamsResponse")]
