@@ -12,7 +12,7 @@ namespace KNmCopriBD
     [Guid("D6E9AAFF-2DA1-433F-BDA4-194EF4F43D84")]
     public interface IKNmCopri
     {
-        void Set_Appserver(String valueA, string valueB);       
+        void Set_Appserver(String host, string port);       
         
         int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError);
         int Generic(Object pDataIN, out Object pDataOUT);
@@ -48,8 +48,8 @@ namespace KNmCopriBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
 
         public KNmCopri() { }
 
@@ -58,7 +58,7 @@ namespace KNmCopriBD
             // Rebuilds the channel from the endpoint values saved by the last Set_Appserver call,
             // then logs in again with the input saved by the last ProgramLogin, because the
             // service contract requires a session and a new channel starts without one.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // A return of 1 is the only login result treated as failure here; a lost connection or
             // timeout inside ProgramLogin returns 0, so reconnection carries on and the following
             // retried call surfaces the failure instead.
@@ -72,11 +72,11 @@ namespace KNmCopriBD
         /// Saves both endpoint values for later reconnection and replaces the current channel. The
         /// previous channel is not closed here.
         /// </summary>
-        public void Set_Appserver(String valueA, String valueB)
+        public void Set_Appserver(String host, String port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            ServiceWrapper<ServiceReference.IKNmCopriWCF> ctrlService = new ServiceWrapper<ServiceReference.IKNmCopriWCF>((String)valueA, (String)valueB);
+            g_host = host;
+            g_port = port;
+            ServiceWrapper<ServiceReference.IKNmCopriWCF> ctrlService = new ServiceWrapper<ServiceReference.IKNmCopriWCF>((String)host, (String)port);
             this.com = ctrlService.Channel;
         }      
 
