@@ -76,8 +76,7 @@ namespace KNmCopriBD
         {
             g_host = host;
             g_port = port;
-            ServiceWrapper<ServiceReference.IKNmCopriWCF> ctrlService = new ServiceWrapper<ServiceReference.IKNmCopriWCF>((String)host, (String)port);
-            this.com = ctrlService.Channel;
+            this.com = new ServiceWrapper<ServiceReference.IKNmCopriWCF>(host, port).Channel;
         }      
 
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -354,7 +353,7 @@ namespace KNmCopriBD
                 // handler below reports it as a COM error.
                 Object[] p_dataIN = (Object[])p_data_in;
                 Object[] pDataOUT;
-                int retorno = (int)this.com.ProgramLogin(p_dataIN, out pDataOUT, out p_txtError);
+                int retorno = this.com.ProgramLogin(p_dataIN, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
                 return retorno;
             }
@@ -398,9 +397,7 @@ namespace KNmCopriBD
             try
             {
                 Object[] t_pDataOUT;
-                // The service returns an int, so this cast is a plain conversion with no effect on
-                // the value.
-                int retorno = (int)this.com.Generic(pData, out t_pDataOUT);
+                int retorno = this.com.Generic(pData, out t_pDataOUT);
                 pDataOUT = t_pDataOUT;
                 return retorno;
             }
@@ -512,8 +509,7 @@ namespace KNmCopriBD
                 // A non-array input is reported through the general handler as a COM error
                 // carrying the exception type name.
                 Object[] pData = (Object[])pDataIN;
-                int retorno = (int)this.com.GenerarRMT(pData);
-                return retorno;
+                return this.com.GenerarRMT(pData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -565,7 +561,7 @@ namespace KNmCopriBD
             {
                 Object[] pData = (Object[])pDataIN;
                 Object[] poDataOUT;
-                int retorno = (int)this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
+                int retorno = this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
                 pDataOUT = poDataOUT;
                 return retorno;
             }
@@ -578,7 +574,7 @@ namespace KNmCopriBD
                 this.InicializaServer();
                 Object[] pData = (Object[])pDataIN;
                 Object[] poDataOUT;
-                int retorno = (int)this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
+                int retorno = this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
                 pDataOUT = poDataOUT;
                 return retorno;
             }
@@ -587,7 +583,7 @@ namespace KNmCopriBD
                 this.InicializaServer();
                 Object[] pData = (Object[])pDataIN;
                 Object[] poDataOUT;
-                int retorno = (int)this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
+                int retorno = this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
                 pDataOUT = poDataOUT;
                 return retorno;
             }
