@@ -162,7 +162,7 @@ namespace KNmCopriBD
             // A Params value that is already an object array is passed through as is; any other
             // single value is wrapped as the only element of a one-item array, because the service
             // takes object[]. Example: Params = 5 is sent as { 5 }.
-            if (Params is Object[] && !(Params is DBNull))
+            if (Params is Object[])
                 par = (Object[])Params;
             else
             {
