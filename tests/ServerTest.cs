@@ -1,6 +1,10 @@
 using System;
 using System.ServiceModel;
 using KNmCopriBD;
+using Xunit;
+
+// Mono loads the WCF configuration sections without a lock, so two hosts may not open at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace KNmCopriBD.Tests
 {
