@@ -70,12 +70,14 @@ namespace KNmCopriBD
 
         /// <summary>
         /// Saves both endpoint values for later reconnection and replaces the current channel. The
-        /// previous channel is not closed here.
+        /// previous channel, which may be faulted, is aborted first.
         /// </summary>
         public void Set_Appserver(String host, String port)
         {
             g_host = host;
             g_port = port;
+            if (this.com != null)
+                ((System.ServiceModel.IClientChannel)this.com).Abort();
             this.com = new ServiceWrapper<ServiceReference.IKNmCopriWCF>(host, port).Channel;
         }      
 
@@ -131,17 +133,12 @@ namespace KNmCopriBD
                 }
                 return v;
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
-                // A timeout is handled like a lost connection here: reconnect, log in and resend
-                // the same Delta once.
+                // The server may have applied the Delta before the timeout, so it is not resent:
+                // the channel is rebuilt and the caller is told.
                 this.InicializaServer();
-                Object v = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (v == null)
-                {
-                    return DBNull.Value;
-                }
-                return v;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -578,14 +575,12 @@ namespace KNmCopriBD
                 pDataOUT = poDataOUT;
                 return retorno;
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
+                // The server may have run the statement before the timeout, so it is not run
+                // again: the channel is rebuilt and the caller is told.
                 this.InicializaServer();
-                Object[] pData = (Object[])pDataIN;
-                Object[] poDataOUT;
-                int retorno = this.com.EjecutarSQL(pData, out poDataOUT, out pStError);
-                pDataOUT = poDataOUT;
-                return retorno;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

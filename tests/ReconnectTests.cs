@@ -14,7 +14,7 @@ namespace KNmCopriBD.Tests
         public ReconnectTests() : base(18603) { }
 
         [Fact]
-        public void ApplyUpdatesGetRecordsAndEjecutarSQLLogInAgainAndResend()
+        public void TimedOutUpdatesAndStatementsAreNotResentButGetRecordsIs()
         {
             string error;
             this.Login("ADMIN", out error);
@@ -23,6 +23,8 @@ namespace KNmCopriBD.Tests
 
             this.RestartHost();
             object delta = new object[] { new object[] { 7, "siete" } };
+            COMException timedOut = Assert.Throws<COMException>(() => this.copri.AS_ApplyUpdates("Reconexion", delta, 0, out count, ref ownerData));
+            Assert.Contains("El tiempo de inactividad ha sido superado", timedOut.Message);
             Assert.Equal(DBNull.Value, this.copri.AS_ApplyUpdates("Reconexion", delta, 0, out count, ref ownerData));
 
             this.RestartHost();
@@ -32,6 +34,8 @@ namespace KNmCopriBD.Tests
 
             this.RestartHost();
             object dataOut;
+            timedOut = Assert.Throws<COMException>(() => this.copri.EjecutarSQL(new object[] { "SELECT 7" }, out dataOut, out error));
+            Assert.Contains("El tiempo de inactividad ha sido superado", timedOut.Message);
             Assert.Equal(0, this.copri.EjecutarSQL(new object[] { "SELECT 7" }, out dataOut, out error));
             Assert.Equal(new object[] { "SELECT 7" }, dataOut);
         }
